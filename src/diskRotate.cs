@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class diskRotate : MonoBehaviour {
+
+    public float rotateSpeed;
+    Vector3 tempPos;
+
+    float end1;
+    float end2;
+    float speed = 0.07f;
+
+    // Use this for initialization
+    void Start () {
+        // The disk sweeps 2 units either side of where it starts.
+        end1 = transform.position.x + 2;
+        end2 = transform.position.x - 2;
+    }
+	
+	// Update is called once per frame
+	void Update ()
+    {
+        transform.Rotate(0, 0, Time.deltaTime * rotateSpeed);
+
+        tempPos = transform.position;
+
+        Vector3 tmp = transform.position;
+
+            if (tmp.x <= end1)
+            {
+                speed = speed * -1;
+            }
+
+            // If both checks are true in the same frame, the two sign flips cancel each other out.
+            if (transform.position.x >= end2)
+            {
+                speed = speed * -1;
+            }
+        tempPos.x += speed;
+        transform.position = tempPos;
+    }
+}
