@@ -40,24 +40,24 @@ public static class Game
         Application.quitting = false;
         SceneManager.LoadScene(scene);
         int frames = 0;
-        bool over = false;
         for (string line; !Application.quitting && (line = keys.ReadLine()) != null;)
         {
             Input.held = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            bool popUpShows = popUp != null && popUp.activeSelf;
-            if (popUpShows && Input.held.Contains("Restart")) ui.OnRestartBtnClicked();
-            if (popUpShows && Input.held.Contains("MainMenu")) ui.OnMainMenuBtnClicked();
+            bool popUpShowed = PopUpShows;
+            if (popUpShowed && Input.held.Contains("Restart")) ui.OnRestartBtnClicked();
+            if (popUpShowed && Input.held.Contains("MainMenu")) ui.OnMainMenuBtnClicked();
             if (instruction != null && Input.held.Contains("Back")) instruction.BackButton();
             FrameLoop.Step();
             frames++;
-            if (!over && popUp != null && popUp.activeSelf)
+            if (!popUpShowed && PopUpShows)
                 Console.WriteLine($"game over: score {UIlogic.score}, new record {UIlogic.isNewRecord}");
-            over = popUp != null && popUp.activeSelf;
             if (frames % 50 == 0) Console.WriteLine($"{frames / 50}s {Status()}");
         }
         Console.WriteLine(Status());
         return frames;
     }
+
+    static bool PopUpShows => popUp != null && popUp.activeSelf;
 
     static string Status()
     {
