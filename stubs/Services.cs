@@ -69,7 +69,7 @@ namespace UnityEngine
         {
             foreach (var file in Directory.GetFiles(Path.Combine(root, folder)).OrderBy(f => f, StringComparer.Ordinal))
             {
-                Object asset = Path.GetExtension(file) == ".png" ? new Sprite() : Path.GetExtension(file) == ".wav" ? new AudioClip() : null;
+                Object asset = Path.GetExtension(file) switch { ".png" => new Sprite(), ".wav" => new AudioClip(), _ => null };
                 if (asset is null) continue;
                 asset.name = Path.GetFileNameWithoutExtension(file);
                 yield return asset;
