@@ -29,7 +29,7 @@ public class FireFood : MonoBehaviour {
         // Counts frames, not time, so the firing interval depends on frame rate.
         if (frame % 70 == 0) //70 for the repetition speed
         {
-            GameObject fo = Instantiate(projectilePrefab, transform.position, Quaternion.identity) as GameObject;
+            GameObject fo = Instantiate(projectilePrefab, transform.position, Quaternion.identity);
             Projectiles.Add(fo);
         }
 

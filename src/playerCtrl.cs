@@ -69,13 +69,13 @@ public class playerCtrl : MonoBehaviour {
         switch (_fat)
         {
             case 0:
-                temp.size = new Vector2((float)0.8294172, (float)1.347545);
+                temp.size = new Vector2(0.8294172f, 1.347545f);
                 break;
             case 1:
-                temp.size = new Vector2((float)1.552452, (float)1.347545);
+                temp.size = new Vector2(1.552452f, 1.347545f);
                 break;
             case 2:
-                temp.size = new Vector2((float)2.692151, (float)1.347545);
+                temp.size = new Vector2(2.692151f, 1.347545f);
                 break;
         }
     }
@@ -277,28 +277,28 @@ public class playerCtrl : MonoBehaviour {
         //burger/monster
         if (Random.value > 0.8)
         {
-            GameObject burger = Instantiate(burger_prefab, new Vector3(transform.position.x + 30, transform.position.y + Random.value * 3, 0), Quaternion.identity) as GameObject;
+            GameObject burger = Instantiate(burger_prefab, new Vector3(transform.position.x + 30, transform.position.y + Random.value * 3, 0), Quaternion.identity);
             Destroy(burger, 15);
         }
 
         //platform
-        GameObject platform = Instantiate(platform_prefab, new Vector3(transform.position.x + 45, transform.position.y + Random.value * 2, 0), Quaternion.identity) as GameObject;
+        GameObject platform = Instantiate(platform_prefab, new Vector3(transform.position.x + 45, transform.position.y + Random.value * 2, 0), Quaternion.identity);
         Destroy(platform, 15);
-        GameObject platform2 = Instantiate(platform_prefab, new Vector3(transform.position.x + 50, transform.position.y + Random.value * 2, 0), Quaternion.identity) as GameObject;
+        GameObject platform2 = Instantiate(platform_prefab, new Vector3(transform.position.x + 50, transform.position.y + Random.value * 2, 0), Quaternion.identity);
         Destroy(platform2, 15);
 
         //disk launcher
         if (Random.value > 0.7)
         {
             // The disk launcher sits at a fixed height and lasts only 5 seconds.
-            GameObject launcher = Instantiate(disk_prefab, new Vector3(transform.position.x + 30, (float)-8.93, 0), Quaternion.identity) as GameObject;
+            GameObject launcher = Instantiate(disk_prefab, new Vector3(transform.position.x + 30, -8.93f, 0), Quaternion.identity);
             Destroy(launcher, 5);
         }
 
         //basketball
         if (Random.value > 0.9)
         {
-            GameObject ball = Instantiate(basketball_prefab, new Vector3(transform.position.x + 30, transform.position.y + Random.value * 4, 0), Quaternion.identity) as GameObject;
+            GameObject ball = Instantiate(basketball_prefab, new Vector3(transform.position.x + 30, transform.position.y + Random.value * 4, 0), Quaternion.identity);
             Destroy(ball, 15);
         }
         
@@ -310,7 +310,7 @@ public class playerCtrl : MonoBehaviour {
             {
                 // The five apples form an arch: the offset 2 - (2 - i)² gives -2, 1, 2, 1, -2 for
                 // i = 0 to 4.
-                GameObject apple = Instantiate(apple_prefab, new Vector3(transform.position.x + 30 + (float)i*3, transform.position.y + fakeRandom * 4 + 2 - (2-i) * (2-i), 0), Quaternion.identity) as GameObject;
+                GameObject apple = Instantiate(apple_prefab, new Vector3(transform.position.x + 30 + i * 3, transform.position.y + fakeRandom * 4 + 2 - (2-i) * (2-i), 0), Quaternion.identity);
                 Destroy(apple, 15);
             }
         }
@@ -318,14 +318,14 @@ public class playerCtrl : MonoBehaviour {
         //cannon ball
         if (Random.value > 0.95)
         {
-            GameObject cannon = Instantiate(cannon_prefab, new Vector3(transform.position.x + 50, (float)7.59, 0), Quaternion.identity) as GameObject;
+            GameObject cannon = Instantiate(cannon_prefab, new Vector3(transform.position.x + 50, 7.59f, 0), Quaternion.identity);
             Destroy(cannon, 15);
         }
 
         //wings
         if (Random.value > 0.9)
         {
-            GameObject wings = Instantiate(wings_prefab, new Vector3(transform.position.x + 50, transform.position.y + Random.value * 2, 0), Quaternion.identity) as GameObject;
+            GameObject wings = Instantiate(wings_prefab, new Vector3(transform.position.x + 50, transform.position.y + Random.value * 2, 0), Quaternion.identity);
             Destroy(wings, 15);
         }
     }
