@@ -23,9 +23,7 @@ public class diskRotate : MonoBehaviour {
 
         tempPos = transform.position;
 
-        Vector3 tmp = transform.position;
-
-            if (tmp.x <= end1)
+            if (tempPos.x <= end1)
             {
                 speed = speed * -1;
             }

@@ -106,18 +106,16 @@ public class playerCtrl : MonoBehaviour {
             RandomTrap();
         }
 
-        float x1 = speed;
-
         Vector3 scale = transform.localScale;
 
-        if (x1 < 0 && !isHeadLeft)
+        if (speed < 0 && !isHeadLeft)
         {
             isHeadLeft = true;
             scale.x *= -1;
             transform.localScale = scale;
         }
 
-        if (x1 > 0 && isHeadLeft)
+        if (speed > 0 && isHeadLeft)
         {
             isHeadLeft = false;
             scale.x *= -1;
@@ -125,7 +123,7 @@ public class playerCtrl : MonoBehaviour {
         }
 
         // The forward move is a fixed step each physics tick, not a physics velocity.
-        transform.Translate(new Vector2(x1, 0));
+        transform.Translate(new Vector2(speed, 0));
 
         // Falling below -10 ends the run.
         if (transform.position.y < -10)
