@@ -11,14 +11,14 @@ public class MoveBg : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        GameObject jet = GameObject.Find("Johnny");
+        GameObject johnny = GameObject.Find("Johnny");
 
-        if (jet == null)
+        if (johnny == null)
         {
             return;
         }
 
-        Vector3 player = jet.transform.position;
+        Vector3 player = johnny.transform.position;
 
         // Once the player is more than 35 units ahead, the background jumps 80 units forward to
         // tile ahead of them.

@@ -29,12 +29,12 @@ public class UIlogic : MonoBehaviour {
             Application.Quit();
         }
 
-        GameObject jet = GameObject.Find("Johnny");
-        if (jet != null)
+        GameObject johnny = GameObject.Find("Johnny");
+        if (johnny != null)
         {
             // Distance run counts one point per unit of x, and each coin adds 10; for example x =
             // 42 with 3 coins gives 72.
-            score = (int)jet.transform.position.x + coin * 10;
+            score = (int)johnny.transform.position.x + coin * 10;
         }
         GameObject.Find("Score").GetComponent<Text>().text = "Score: " + score;  // Text is an instance of UI class
 	}

@@ -9,11 +9,11 @@ public class camMove : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        GameObject jet = GameObject.Find("Johnny");
+        GameObject johnny = GameObject.Find("Johnny");
 
-        if (jet != null)
+        if (johnny != null)
         {
-            Vector3 posPlayer = jet.transform.position;
+            Vector3 posPlayer = johnny.transform.position;
             posPlayer.z = -10;
             // Clamps the camera height so it never drops below -4.08 while the player falls.
             posPlayer.y = (posPlayer.y > -4.08f) ? posPlayer.y : -4.08f;
