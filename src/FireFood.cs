@@ -29,8 +29,8 @@ public class FireFood : MonoBehaviour {
         // Counts frames, not time, so the firing interval depends on frame rate.
         if (frame % 70 == 0) //70 for the repetition speed
         {
-            GameObject fo = Instantiate(projectilePrefab, transform.position, Quaternion.identity);
-            Projectiles.Add(fo);
+            GameObject projectile = Instantiate(projectilePrefab, transform.position, Quaternion.identity);
+            Projectiles.Add(projectile);
         }
 
         for (int i = 0; i < Projectiles.Count; i++)

@@ -5,15 +5,15 @@ public class diskRotate : MonoBehaviour {
     public float rotateSpeed;
     Vector3 tempPos;
 
-    float end1;
-    float end2;
+    float rightEnd;
+    float leftEnd;
     float speed = 0.07f;
 
     // Use this for initialization
     void Start () {
         // The disk sweeps 2 units either side of where it starts.
-        end1 = transform.position.x + 2;
-        end2 = transform.position.x - 2;
+        rightEnd = transform.position.x + 2;
+        leftEnd = transform.position.x - 2;
     }
 	
 	// Update is called once per frame
@@ -23,13 +23,13 @@ public class diskRotate : MonoBehaviour {
 
         tempPos = transform.position;
 
-            if (tempPos.x <= end1)
+            if (tempPos.x <= rightEnd)
             {
                 speed = speed * -1;
             }
 
             // If both checks are true in the same frame, the two sign flips cancel each other out.
-            if (transform.position.x >= end2)
+            if (transform.position.x >= leftEnd)
             {
                 speed = speed * -1;
             }

@@ -10,7 +10,7 @@ public class playerCtrl : MonoBehaviour {
     /// </summary>
     int F_delay = 5; //how many frames does the flashing delays
 
-    private Sprite[] Johnny;     
+    private Sprite[] johnnySprites;     
 
     /// <summary>
     /// Ranges from 0 to 2 and indexes both the Johnny sprite array and the collider sizes.
@@ -41,9 +41,9 @@ public class playerCtrl : MonoBehaviour {
     // Use this for initialization
     void Start () {
         jumpSound = (AudioClip)Resources.Load("smb_jump-super");
-        Johnny = Resources.LoadAll<Sprite>("Johnny 1");
+        johnnySprites = Resources.LoadAll<Sprite>("Johnny 1");
         InitGame();
-        // Needs Johnny to be loaded first, because fatness indexes that array.
+        // Needs johnnySprites to be loaded first, because fatness indexes that array.
         ChangeSpriteImg(fatness);
         rb = GetComponent<Rigidbody2D>();
         popup = GameObject.Find("popUp");
@@ -63,19 +63,19 @@ public class playerCtrl : MonoBehaviour {
 
     void ChangeSpriteImg(int _fat)
     {
-        GetComponent<SpriteRenderer>().sprite = Johnny[_fat];
-        BoxCollider2D temp = gameObject.GetComponent<BoxCollider2D>();
+        GetComponent<SpriteRenderer>().sprite = johnnySprites[_fat];
+        BoxCollider2D box = gameObject.GetComponent<BoxCollider2D>();
         // The collider widens with each fatness level while its height stays the same.
         switch (_fat)
         {
             case 0:
-                temp.size = new Vector2(0.8294172f, 1.347545f);
+                box.size = new Vector2(0.8294172f, 1.347545f);
                 break;
             case 1:
-                temp.size = new Vector2(1.552452f, 1.347545f);
+                box.size = new Vector2(1.552452f, 1.347545f);
                 break;
             case 2:
-                temp.size = new Vector2(2.692151f, 1.347545f);
+                box.size = new Vector2(2.692151f, 1.347545f);
                 break;
         }
     }
@@ -303,12 +303,12 @@ public class playerCtrl : MonoBehaviour {
         //apple
         if (Random.value > 0.9)
         {
-            float fakeRandom = Random.value;
+            float heightRandom = Random.value;
             for (int i = 0; i < 5; i++)
             {
                 // The five apples form an arch: the offset 2 - (2 - i)² gives -2, 1, 2, 1, -2 for
                 // i = 0 to 4.
-                GameObject apple = Instantiate(apple_prefab, new Vector3(transform.position.x + 30 + i * 3, transform.position.y + fakeRandom * 4 + 2 - (2-i) * (2-i), 0), Quaternion.identity);
+                GameObject apple = Instantiate(apple_prefab, new Vector3(transform.position.x + 30 + i * 3, transform.position.y + heightRandom * 4 + 2 - (2-i) * (2-i), 0), Quaternion.identity);
                 Destroy(apple, 15);
             }
         }
