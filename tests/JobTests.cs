@@ -43,7 +43,7 @@ public class JobTests
     string Sprite => johnny.GetComponent<SpriteRenderer>().sprite.name;
 
     [Fact]
-    public void Job1_JohnnyRunsSlimFacingHisWayWithPopUpHidden()
+    public void JohnnyRunsSlimFacingHisWayWithPopUpHidden()
     {
         Frames(1);
         Assert.Equal(0.1f, At.x, 4);
@@ -60,7 +60,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job2_JumpsOnlyFromTheGround()
+    public void JumpsOnlyFromTheGround()
     {
         Frames(1, "space");
         Assert.True(Velocity.y < 0);
@@ -89,7 +89,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job3_EachTenUnitsSpawnsPlatforms45And50Ahead()
+    public void EachTenUnitsSpawnsPlatforms45And50Ahead()
     {
         johnny.transform.position = new Vector3(10, 0, 0);
         Frames(1);
@@ -115,7 +115,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job4_PickupsFattenAddCoinsGiveWingsAndBridgesGo()
+    public void PickupsFattenAddCoinsGiveWingsAndBridgesGo()
     {
         var burger = Touch(player.burger_prefab);
         Frames(1);
@@ -176,7 +176,7 @@ public class JobTests
     [Theory]
     [InlineData(3, true, true)]
     [InlineData(5, false, false)]
-    public void Job5_TrapOrFallEndsTheRunAndOnlyABeatenBestIsSaved(int best, bool trap, bool newRecord)
+    public void TrapOrFallEndsTheRunAndOnlyABeatenBestIsSaved(int best, bool trap, bool newRecord)
     {
         PlayerPrefs.SetInt("highest", best);
         johnny.transform.position = new Vector3(5, 0, 0);
@@ -191,7 +191,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job6_HudShowsScoreCoinsAndRecord()
+    public void HudShowsScoreCoinsAndRecord()
     {
         PlayerPrefs.SetInt("highest", 42);
         Touch(player.apple_prefab);
@@ -205,7 +205,7 @@ public class JobTests
     public void EscapeEndsTheRun() => Assert.Equal(2, Game.Run("GameScene", new StringReader("\nescape\n\n\n")));
 
     [Fact]
-    public void Job7_RestartResetsAndMenuButtonsLoadTheMenu()
+    public void RestartResetsAndMenuButtonsLoadTheMenu()
     {
         johnny.transform.position = new Vector3(5, -11, 0);
         Frames(1);
@@ -221,7 +221,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job8_CameraFollowsAndBackgroundAndCloudWrap()
+    public void CameraFollowsAndBackgroundAndCloudWrap()
     {
         var camera = Camera.main.transform;
         Frames(1);
@@ -234,7 +234,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job9_CannonFiresEvery70FramesDownLeft()
+    public void CannonFiresEvery70FramesDownLeft()
     {
         player.speed = 0;
         Put(player.cannon_prefab, 20, 3);
@@ -263,7 +263,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_DiskSpinsAndSweepsTwoUnitsEitherSide()
+    public void DiskSpinsAndSweepsTwoUnitsEitherSide()
     {
         player.speed = 0;
         var disk = Put(player.disk_prefab, 20, -8.93f).transform;
