@@ -17,6 +17,7 @@ public class playerCtrl : MonoBehaviour {
     /// </summary>
     private int fatness;    //0 1 2
     private bool isInAir;
+    private int groundContacts;
     private bool isHeadLeft;
     private bool haswing;
     private int wingframe;
@@ -202,6 +203,7 @@ public class playerCtrl : MonoBehaviour {
     {
         if (coll.gameObject.tag == "ground")
         {
+            groundContacts++;
             isInAir = false;
         }
 
@@ -213,7 +215,8 @@ public class playerCtrl : MonoBehaviour {
 
     private void OnCollisionExit2D(Collision2D coll)
     {
-        if(coll.gameObject.tag == "ground")
+        // The next ground may be met before this one is left.
+        if(coll.gameObject.tag == "ground" && --groundContacts == 0)
         {
             isInAir = true;
         }

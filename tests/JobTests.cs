@@ -73,6 +73,12 @@ public class JobTests
         Frames(1, "space");
         Assert.True(Velocity.y < 0);
         Assert.Single(output.ToString().Split('\n'), "sound: smb_jump-super");
+        // Ground met before the last ground is left keeps him grounded.
+        Put(player.platform_prefab, 51.5f, -2.25f);
+        johnny.transform.position = new Vector3(49f, -1.3f, 0);
+        Frames(20);
+        Frames(1, "space");
+        Assert.Equal(8f, Velocity.y);
     }
 
     [Fact]
