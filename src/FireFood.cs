@@ -45,9 +45,10 @@ public class FireFood : MonoBehaviour {
                 if (Camera.main.WorldToScreenPoint(go.transform.position).y <= 0)
                 {
                     Object.DestroyObject(go);
-                    // Removing inside the forward loop shifts later items down, so the next one is
-                    // skipped until the following frame.
+                    // Removing inside the forward loop shifts later items down, so the index steps
+                    // back to reach the next one this frame.
                     Projectiles.Remove(go);
+                    i--;
                 }
             }
         }
